@@ -11,7 +11,7 @@ public class GBNHeyzap : MonoBehaviour {
 		// Starting above 50 shows the first full-screen ad on the first frame; later ones come
 		// every 50 seconds.
 		t = 107f;
-		HeyzapAds.start("YOUR_PUBLISHER_ID", HeyzapAds.FLAG_NO_OPTIONS);
+		HeyzapAds.start(publisherId, HeyzapAds.FLAG_NO_OPTIONS);
 		if (test){
 			HeyzapAds.showMediationTestSuite();
 		}

@@ -221,11 +221,10 @@ public class GameManager : MonoBehaviour {
 			playerInfo.PENERGY = 75;
 		}
 		PlayerPrefs.SetInt ("PENERGY", playerInfo.PENERGY);
-		// PFOOD is raised here but never written to PlayerPrefs, so on load it comes from whatever
-		// is already stored or the default of 40.
 		if (playerInfo.PFOOD < 50) {
 			playerInfo.PFOOD = 50;
 		}
+		PlayerPrefs.SetInt ("PFOOD", playerInfo.PFOOD);
 		PlayerPrefs.SetInt ("XP", playerInfo.XP);
 		PlayerPrefs.SetInt ("PLEVEL", playerInfo.PLEVEL);
 

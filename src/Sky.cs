@@ -61,3 +61,29 @@ public class CloudParameters
     public float Scale1 = 3;
     public float Scale2 = 7;
 }
+
+/// <summary>
+/// It is day while the sun stands above the horizon for the cycle's latitude, day of the year and
+/// hour.
+/// </summary>
+public class Sky : MonoBehaviour
+{
+    public CycleParameters Cycle = new CycleParameters();
+
+    public bool IsDay
+    {
+        get
+        {
+            double rad = Math.PI / 180;
+            double lat = Cycle.Latitude * rad;
+            double declination = -23.44 * rad * Math.Cos(2 * Math.PI / 365 * (Cycle.JulianDate + 10));
+            double hourAngle = 15 * rad * (Cycle.TimeOfDay - 12);
+            return Math.Sin(lat) * Math.Sin(declination) + Math.Cos(lat) * Math.Cos(declination) * Math.Cos(hourAngle) > 0;
+        }
+    }
+
+    public bool IsNight
+    {
+        get { return !IsDay; }
+    }
+}

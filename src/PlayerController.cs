@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerController : MonoBehaviour {
+	public int healthCurrent;
+	public int counterWhale;
+}
