@@ -177,12 +177,12 @@ public class BotController : MonoBehaviour{
 
 				}
 			}
-		}else{
-			// This countdown runs only while the game is not in Play, and the bot is destroyed
-			// once about 25 seconds of unscaled play time have passed.
-			dedtimer -= Time.deltaTime;
-			if (dedtimer < 0) {
-				Destroy (gameObject);
+			if (isded) {
+				// Once dead, the bot is destroyed after about 25 seconds of play.
+				dedtimer -= Time.deltaTime;
+				if (dedtimer < 0) {
+					Destroy (gameObject);
+				}
 			}
 		}
 
