@@ -8,7 +8,7 @@ public class BotAttack : MonoBehaviour {
 	Transform playerTransform;
 	GameManager gm;
 	GameObject go;
-	float ddd;
+	float distance;
 
 	void Awake(){
 		gm = GameObject.Find ("GameManager").GetComponent<GameManager>();
@@ -18,10 +18,10 @@ public class BotAttack : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (gm.gameState == GameManager.GameState.Play) {
-			ddd = Vector3.Distance (transform.position, playerTransform.position);
+			distance = Vector3.Distance (transform.position, playerTransform.position);
 			// Fires only while the player is within 80 units; the timer stays where it is while
 			// the player is out of range.
-			if (ddd < 80) {
+			if (distance < 80) {
 				t -= Time.deltaTime;
 				if (t < 0) {
 					// speed is the delay in seconds between shots, not a movement speed.

@@ -10,7 +10,7 @@ public class BotController : MonoBehaviour{
 	public bool isded;
 	public GameObject head;
 	Animation anim;
-	float dedtimer;
+	float deadTimer;
 	public bool agressive;
 	bool rt;
 	public bool autoaim;
@@ -26,7 +26,7 @@ public class BotController : MonoBehaviour{
 		if (shark) {
 			sharkanim.Play ("swim");
 		}
-		dedtimer = 25;
+		deadTimer = 25;
 		healthCurrent = healthMax;
 		gm = GameObject.Find ("GameManager").GetComponent<GameManager>();
 	}
@@ -94,21 +94,21 @@ public class BotController : MonoBehaviour{
 					//move to player
 					if (botType == "botwhale") {
 						//dist to player
-						float g = Vector3.Distance (gm.PL.transform.position, transform.position);
+						float distance = Vector3.Distance (gm.PL.transform.position, transform.position);
 						//is agressive
 
-						if (g < 80 && agressive) {
+						if (distance < 80 && agressive) {
 							//уупер скорость
 							runSpeed = 2.5f;
 							transform.rotation = Quaternion.Euler (new Vector3 (0, tq.eulerAngles.y, 0));
 
-							float a1 = transform.position.x - gm.PL.transform.position.x;
-							float a2 = transform.position.z - gm.PL.transform.position.z;
-							float a3 = Mathf.Abs (transform.position.y - gm.PL.transform.position.y);
+							float dx = transform.position.x - gm.PL.transform.position.x;
+							float dz = transform.position.z - gm.PL.transform.position.z;
+							float heightGap = Mathf.Abs (transform.position.y - gm.PL.transform.position.y);
 							// Turns toward the player only when within 4 units in height and more
 							// than the square root of 6 apart on the horizontal plane, so a very
 							// close player does not cause spinning.
-							if (a3 < 4 && a1 * a1 + a2 * a2 > 6) {
+							if (heightGap < 4 && dx * dx + dz * dz > 6) {
 								transform.rotation = Quaternion.LookRotation (gm.PL.transform.position - transform.position, Vector3.up);
 							}
 							tq = transform.rotation;
@@ -127,14 +127,14 @@ public class BotController : MonoBehaviour{
 								// A bite has a 1 in 8 chance each check, and needs the head within
 								// 21 units and the height gap under 4; each bite takes 2 health
 								// from the player.
-								if (rand == 0 && Vector3.Distance(gm.PL.transform.position, head.transform.position) < 21 && a3 < 4) {
+								if (rand == 0 && Vector3.Distance(gm.PL.transform.position, head.transform.position) < 21 && heightGap < 4) {
 									GameObject.Find ("GameManager").GetComponent<PlayerController> ().healthCurrent-= 2;
 									GameObject.Find ("FadeRed").GetComponent<FadeRed> ().StartFade ();
 									GameObject.Find ("soundPunch").GetComponent<AudioSource> ().Play ();
 									ChangeState (7);
 								}
 								if (rand == 1) {
-									if (g > 1.8) {
+									if (distance > 1.8) {
 										ChangeState (1);
 									} else {
 										ChangeState (2);
@@ -146,10 +146,10 @@ public class BotController : MonoBehaviour{
 								}
 							}
 							//______________________
-							if (g < 20) {
+							if (distance < 20) {
 								runSpeed = 0.5f;
 							}
-							if (g < 7) {
+							if (distance < 7) {
 								runSpeed = 0;
 							}
                          } else{
@@ -179,8 +179,8 @@ public class BotController : MonoBehaviour{
 			}
 			if (isded) {
 				// Once dead, the bot is destroyed after about 25 seconds of play.
-				dedtimer -= Time.deltaTime;
-				if (dedtimer < 0) {
+				deadTimer -= Time.deltaTime;
+				if (deadTimer < 0) {
 					Destroy (gameObject);
 				}
 			}
