@@ -5,19 +5,19 @@ public class Env : MonoBehaviour {
 	public GameObject smoke;
 	public float sp;
 	public bool on;
-	private Transform pltr,camtr;
-	private Vector3 vu;
+	private Transform playerTransform,cameraTransform;
+	private Vector3 abovePlayer;
 	float t;
-	float rr;
+	float rainRadius;
 	GameObject go;
 	public float raint;
 	
 	// Use this for initialization
 	void  Awake (){
-		rr = 12f;
-		vu = new Vector3(0f,10f,0f);
-		pltr = GameObject.Find("Player").transform;
-		camtr = GameObject.Find("Camera").transform;
+		rainRadius = 12f;
+		abovePlayer = new Vector3(0f,10f,0f);
+		playerTransform = GameObject.Find("Player").transform;
+		cameraTransform = GameObject.Find("Camera").transform;
 	}
 	
 	public void  Rain (){
@@ -27,8 +27,8 @@ public class Env : MonoBehaviour {
 		if (t > 0.1f){
 			t = 0f;
 			for (int a=0; a<3; a++){
-				go = Instantiate(rain,transform.position+new Vector3(Random.Range(-rr,rr),0f,Random.Range(-rr,rr)),transform.rotation) as GameObject;
-				go.transform.LookAt(camtr);
+				go = Instantiate(rain,transform.position+new Vector3(Random.Range(-rainRadius,rainRadius),0f,Random.Range(-rainRadius,rainRadius)),transform.rotation) as GameObject;
+				go.transform.LookAt(cameraTransform);
 				go.transform.rotation = Quaternion.Euler(0,go.transform.rotation.eulerAngles.y,0f);
 				go.transform.parent = transform;
 			}
@@ -42,7 +42,7 @@ public class Env : MonoBehaviour {
 			raint = Random.Range(15f,100f);
 			on = true;
 		}
-		transform.position = pltr.position+vu;
+		transform.position = playerTransform.position+abovePlayer;
 		transform.position = new Vector3(transform.position.x,62f,transform.position.z);
 		if (on){
 			raint -= Time.deltaTime;
