@@ -26,7 +26,7 @@ public class Bar : MonoBehaviour{
 			pcur = pmax;
 		} else
 			pcur = a;
-		dx = (float)pcur / (float)pmax;
+		dx = (float)pcur / pmax;
 		if (dx > 1) {
 			dx = 1;
 		}else if (dx < 0) {
@@ -48,7 +48,7 @@ public class Bar : MonoBehaviour{
 	/// Redrawn every frame so direct writes to pcur also show up on the bar.
 	/// </summary>
 	void Update(){
-			dx = (float)pcur / (float)pmax;
+			dx = (float)pcur / pmax;
 			if (dx > 1) {
 				dx = 1;
 			}else if (dx < 0) {

@@ -78,7 +78,7 @@ public class DayNight : MonoBehaviour {
 			cb = 0f;
 		}
 
-		col = new Color(cr/1f,cg/1f,cb/1f);
+		col = new Color(cr,cg,cb);
 
 		cr = col.r * 256f;
 		cg = col.g * 256f;

@@ -27,7 +27,7 @@ public class Env : MonoBehaviour {
 		if (t > 0.1f){
 			t = 0f;
 			for (int a=0; a<3; a++){
-				go = Instantiate(rain,transform.position+new Vector3(Random.Range(-rainRadius,rainRadius),0f,Random.Range(-rainRadius,rainRadius)),transform.rotation) as GameObject;
+				go = Instantiate(rain,transform.position+new Vector3(Random.Range(-rainRadius,rainRadius),0f,Random.Range(-rainRadius,rainRadius)),transform.rotation);
 				go.transform.LookAt(cameraTransform);
 				go.transform.rotation = Quaternion.Euler(0,go.transform.rotation.eulerAngles.y,0f);
 				go.transform.parent = transform;
