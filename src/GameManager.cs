@@ -245,13 +245,13 @@ public class GameManager : MonoBehaviour {
 	/// 3.
 	/// </summary>
 	private void SetLevelStar(int stars){
-		int starstmp=0;	//stars for saving
+		int savedStars=0;	//stars saved before
 		string levelkey = "lvl" + playerInfo.LevelCurrent.ToString ();
 		if (PlayerPrefs.HasKey (levelkey)) {
 			//---get current
-			starstmp = PlayerPrefs.GetInt (levelkey);
+			savedStars = PlayerPrefs.GetInt (levelkey);
 			//---write if is > current
-			if (starstmp < stars) {
+			if (savedStars < stars) {
 				PlayerPrefs.SetInt (levelkey, stars);
 				Debug.Log ("saved stars: ");
 				Debug.Log (stars);
