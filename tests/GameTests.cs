@@ -11,7 +11,7 @@ using Random = UnityEngine.Random;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of the game: scenes load through Scenes and frames run through the stand-in's
+/// A test for each part of the game: scenes load through Scenes and frames run through the stand-in's
 /// loop, as the example program does.
 /// </summary>
 public class GameTests {
